@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class ShowHide : MonoBehaviour {
+	public GameObject[] menu;
+	public GameObject btn1;
+	public GameObject btn2;
+	bool b;
+	int i;
+	/// <summary>
+	/// Both buttons show while at least one menu is active; an empty menu array keeps them hidden.
+	/// </summary>
+	void Update () {
+		b = false;
+		foreach(GameObject g in menu){
+			if (g.activeSelf) b = true;
+		}
+		if (b) {
+			if (!btn1.activeSelf) btn1.SetActive(true);
+			if (!btn2.activeSelf) btn2.SetActive(true);
+			} else {
+			if (btn1.activeSelf) btn1.SetActive(false);
+			if (btn2.activeSelf) btn2.SetActive(false);
+
+		}
+	
+	}
+}
