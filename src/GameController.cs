@@ -269,9 +269,9 @@ public class GameController : MonoBehaviour {
     }
 
     public void NextLevel() {
-        // The increment only matters for the check below; the next scene reads its level from
-        // PlayerPrefs, not from this field.
+        // The next scene reads its level from PlayerPrefs, so the raised level is stored there.
         currentLevel++;
+        PlayerPrefs.SetInt("LevelCurrent" + location, currentLevel);
         PlayerPrefs.SetInt("Score", playerController.money);
 
         if (currentLevel == 10)
