@@ -72,7 +72,8 @@ public class BotController : MonoBehaviour {
 					}
 				}
 				
-				// Within 30 units, every 10th frame, the bot turns toward the player.
+				// Within 30 units, every 10th frame, the bot turns toward the player and casts a ray at
+				// it; a ray that reaches the player within RayRange makes the bot stand and fire.
 				if(Vector3.Distance(transform.position, player.position) < 30)
 				if (Time.frameCount % 10 == 0) {
 					transform.LookAt (player.position);
@@ -85,6 +86,8 @@ public class BotController : MonoBehaviour {
 					
 					Vector3 heading = player.position - transform.position;
 					heading.Normalize ();
+					if (Physics.Raycast (transform.position, heading, out hit, RayRange, playerlayer | envi) && hit.collider.gameObject == player.gameObject)
+						state = 1;
 				}
 				// Every 80 frames, pick a new target offset of up to 3 units on x and z.
 				if (Time.frameCount % 80 == 0) {
@@ -137,6 +140,9 @@ public class BotController : MonoBehaviour {
 						WpCur = Wp[Random.Range(0, Wp.Length)].gameObject;
 					}
 				}
+				// A bot that sees the player leaves patrol to chase it.
+				if (CanSeePlayer ())
+					state = 0;
 			}
 		}else{
 			DeathTimer-= Time.deltaTime;
@@ -191,7 +197,7 @@ public class BotController : MonoBehaviour {
 		if (Vector3.Angle (heading, transform.forward) < 15) {
 			RaycastHit hit = new RaycastHit ();
 			if (Physics.Raycast (transform.position, heading, out hit, RayRange)) {
-				if (hit.collider.gameObject == player) {
+				if (hit.collider.gameObject == player.gameObject) {
 					return true;
 				}else{
 					return false;
