@@ -30,6 +30,8 @@ namespace Example
                 Command(words);
                 Engine.Step();
             }
+            // As Unity does when the application quits.
+            PlayerPrefs.Save();
         }
 
         static void Command(string[] w)

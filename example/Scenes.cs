@@ -161,8 +161,8 @@ namespace Example
             launcher.bulletPrefab = Prefab("grenade", typeof(WGranade), typeof(Rigidbody));
             WGranade g = launcher.bulletPrefab.GetComponent<WGranade>();
             g.delay = 2;
-            g.radius = 5;
-            g.energy = 30;
+            g.radius = 12;
+            g.energy = 20;
             g.postEffect = Effect("explosion");
             g.explSnd = Effect("sndExplosion");
             Add<Animator>("Model_Hands", wc.arm);
@@ -253,7 +253,7 @@ namespace Example
             {
                 GameObject wp = Obj("Wp");
                 wp.tag = "Wp";
-                Place(wp, 0, 15 + 15 * i, 1, true, 2);
+                Place(wp, 0, 6 + 18 * i, 1, true, 2);
             }
 
             foreach (string s in new[] { "sndCoin", "sndDie", "sndHealthPack" }) Add<AudioSource>(s);

@@ -72,7 +72,7 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) { Engine.pendingScene = name; }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
-        public static void Quit() { Console.WriteLine("Application.Quit"); Environment.Exit(0); }
+        public static void Quit() { Console.WriteLine("Application.Quit"); PlayerPrefs.Save(); Environment.Exit(0); }
     }
 
     public enum KeyCode { None = 0, U = 117 }
