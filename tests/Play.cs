@@ -23,12 +23,15 @@ static class Play
         Load("test");
     }
 
-    public static void Load(string scene)
+    /// <summary>Loads a scene on fresh prefs, with those that the test saves first, and runs its first frame.</summary>
+    public static void Load(string scene, Action prefs = null)
     {
         PlayerPrefs.DeleteAll();
+        if (prefs != null) prefs();
         Time.timeScale = 1;
         Engine.Load(scene);
         log.Clear();
+        Run();
     }
 
     /// <summary>Runs frames for that long; a script's exception fails the test.</summary>

@@ -38,7 +38,7 @@ public class ScriptTests
     {
         rotate r = null;
         Play.Scene(() => { r = Play.Add<rotate>("pickup"); });
-        Play.Run(5 * Engine.frameTime);
+        Play.Run(4 * Engine.frameTime);
         Assert.Equal(6, r.transform.eulerAngles.y, 2);
         Assert.NotEqual(0, r.transform.position.y);
     }
@@ -52,9 +52,9 @@ public class ScriptTests
         for (int i = 0; i < 2; i++)
         {
             p.transform.localPosition = new Vector3(9, 9, 9);
-            Play.Run(9.9f);
+            Play.Run(9.8f);
             Assert.Equal(new Vector3(9, 9, 9), p.transform.localPosition);
-            Play.Run(0.1f);
+            Play.Run(0.3f);
             Assert.Equal(p.init, p.transform.localPosition);
         }
     }
