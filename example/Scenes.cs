@@ -85,6 +85,7 @@ namespace Example
             mp.NickName_btn = Add<Button>("NickButton", mp.PanelNickCreation.transform);
             mp.PanelRoomCreation = Obj("PanelRoomCreation", lobby);
             mp.RoomID = Add<InputField>("RoomName", mp.PanelRoomCreation.transform);
+            mp.RoomID.text = "Room1";
             mp.Connect_Btn = Add<Button>("CreateButton", mp.PanelRoomCreation.transform);
             mp.btn_CreaRoom = Obj("btn_CreaRoom", lobby);
             mp.btn_refresh = Obj("btn_refresh", lobby);
