@@ -137,7 +137,7 @@ public class FightTests
     }
 
     [Fact]
-    public void PickupsGiveMoneyHealthAndAWeaponAndAZombieTakesHealth()
+    public void PickupsGiveMoneyHealthAndAWeaponAndAZombieOrBossTouchTakesHealth()
     {
         StartMission(0);
         Transform hero = Hero.transform;
@@ -159,12 +159,15 @@ public class FightTests
         Assert.True(pickup.Weaponsmag[0].activeSelf && pickup.Weaponsmagshop[0].activeSelf);
         Assert.True(Arms.weapons[1].canFire);
 
-        GameObject zombie = new GameObject("Zombie") { tag = "Zombi" };
-        zombie.transform.position = new Vector3(20, 0, 0);
-        zombie.AddComponent<SphereCollider>().isTrigger = true;
-        Play.Run();
-        hero.position = zombie.transform.position;
-        Play.Run();
-        Assert.Equal(5000 - 50, Hero.player.health);
+        foreach (string tag in new[] { "Zombi", "Bos" })
+        {
+            GameObject enemy = new GameObject(tag) { tag = tag };
+            enemy.transform.position = new Vector3(20, 0, tag.Length);
+            enemy.AddComponent<SphereCollider>().isTrigger = true;
+            Play.Run();
+            hero.position = enemy.transform.position;
+            Play.Run();
+        }
+        Assert.Equal(5000 - 50 - 150, Hero.player.health);
     }
 }

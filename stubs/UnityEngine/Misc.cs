@@ -75,7 +75,7 @@ namespace UnityEngine
         public static void Quit() { Console.WriteLine("Application.Quit"); PlayerPrefs.Save(); Environment.Exit(0); }
     }
 
-    public enum KeyCode { None = 0, U = 117 }
+    public enum KeyCode { U = 117 }
 
     public struct Touch
     {
@@ -115,8 +115,7 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        public string playing { get; private set; }
-        public bool Play(string name) { playing = name; return true; }
+        public bool Play(string name) { return true; }
         public AnimationState this[string name]
         {
             get
@@ -130,9 +129,8 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string playing { get; private set; }
-        public string lastTrigger { get; private set; }
         public void Play(string stateName) { playing = stateName; }
-        public void SetTrigger(string name) { lastTrigger = name; }
+        public void SetTrigger(string name) { }
     }
 
     public class AudioClip : Object { }
