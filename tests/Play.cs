@@ -38,7 +38,7 @@ static class Play
     public static void Run(float seconds = Engine.frameTime)
     {
         Engine.Run(seconds);
-        Assert.Empty(log.Where(l => l.StartsWith("Exception")));
+        Assert.Null(log.FirstOrDefault(l => l.StartsWith("Exception")));
     }
 
     public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
