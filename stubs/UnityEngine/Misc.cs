@@ -161,10 +161,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public static class SceneManager
-    {
-        public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-    }
+    public static class SceneManager { }
 }
 
 namespace UnityEngine.EventSystems

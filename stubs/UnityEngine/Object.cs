@@ -24,7 +24,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object o) { return ReferenceEquals(this, o); }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name; }
 
         public static void Destroy(Object o) { Destroy(o, 0); }
         public static void Destroy(Object o, float t) { if (o != null) Engine.destroyQueue.Add(Tuple.Create(o, Time.time + t)); }

@@ -74,7 +74,6 @@ namespace UnityEngine
                 if (dist > best) continue;
                 best = dist;
                 hit.collider = c;
-                hit.distance = dist;
                 hit.point = origin + d * dist;
             }
             return hit.collider != null;
