@@ -93,7 +93,6 @@ namespace Example
             mp.Room = Engine.Prefab(Obj("Room", null, true, typeof(RectTransform), typeof(Button), typeof(RoomConnecter)));
             Label("Name", mp.Room.transform);
             Label("Players", mp.Room.transform);
-            mp.RoomBtns = new GameObject[0];
             Services();
         }
 
@@ -174,22 +173,14 @@ namespace Example
             pc.player = player;
             pc.score1 = Label("Score", hud);
             pc.score2 = Label("Score2", hud);
-            pc.health1 = Label("Health", hud);
-            pc.health2 = Label("Health2", hud);
             pc.hpBar = Add<Image>("HealthBar", hud);
             pc.Time1 = Label("Time", hud);
             pc.Time2 = Label("Time2", hud);
             pc.Kills1 = Label("Kills", hud);
             pc.Kills2 = Label("Kills2", hud);
-            pc.Destroy1 = Label("Destroyed", hud);
-            pc.Destroy2 = Label("Destroyed2", hud);
             pc.weapontxt = Label("Ammo", hud);
-            pc.weaponimage = Add<Image>("WeaponImage", hud);
-            pc.weaponImass = new Sprite[0];
             pc.wtxt = Many(4, i => Label("AmmoW" + (i + 1), hud));
             pc.WeaponBack = Many(4, i => Add<Image>("SlotW" + (i + 1), hud));
-            pc.Ammoout = Obj("AmmoOut", hud, false);
-            pc.targetText = Label("Target", hud);
             pc.BlinkedBullet = Obj("BlinkedBullet", hud, false);
             pc.BlinkedTimer = Obj("BlinkedTimer", hud, false);
             pc.DeadPanel = Obj("DeadPanel", hud, false);
@@ -203,7 +194,6 @@ namespace Example
             gc.player = fps.transform;
             gc.playerController = pc;
             gc.playerWeapons = wc;
-            gc.missions = new GameObject[0];
             gc.GAME = hud.gameObject;
             gc.ScreenWin = Obj("ScreenWin", null, false);
             pc.WinLose = Label("WinLose", gc.ScreenWin.transform);
@@ -277,7 +267,6 @@ namespace Example
             MultiPlayerController mpc = avatar.GetComponent<MultiPlayerController>();
             mpc.anim = avatar.GetComponent<Animator>();
             mpc.Nick = Obj("Nick", avatar.transform, true, typeof(TextMesh)).GetComponent<TextMesh>();
-            mpc.flame = new GameObject[0];
             Arms(avatar, bullet, true, true);
             io.mp = new[] { avatar };
             io.stats_name = Label("StatsNames", hud);
