@@ -55,10 +55,12 @@ public class MenuManager : MonoBehaviour {
         // as it is.
         if (PlayerPrefs.HasKey("levels"))
         {
-            // A value of 1 comes from returning after a mission; it is cleared so the next menu
+            // A value of 1 comes from returning after a mission: the level list of the stored
+            // location opens with its stars refreshed, and the key is cleared so the next menu
             // start opens normally.
             if (PlayerPrefs.GetInt("levels", 0) == 1)
             {
+                SelectMenu(levelsSelector);
                 UpdateStars(lvlButtons.Length);
                 PlayerPrefs.SetInt("levels", 0);
             }

@@ -193,6 +193,8 @@ public class MissionTests
         Game.LoadMenu();
         Play.Run(0.1f);
         MenuManager m = Play.Find<MenuManager>();
+        Assert.True(m.LevelMenu.gameObject.activeSelf);
+        Assert.False(m.MainMenu.gameObject.activeSelf);
         Assert.Same(m.star[3], m.lvlButtons[0].transform.Find("Image").GetComponent<UnityEngine.UI.Image>().sprite);
         Assert.True(m.lvlButtons[1].transform.Find("Text").gameObject.activeSelf);
 
