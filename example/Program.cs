@@ -9,17 +9,18 @@ using UnityStandardAssets.CrossPlatformInput;
 namespace Example
 {
     /// <summary>
-    /// Does the engine's part: loads "menu", then reads one command a line from standard input and
-    /// runs a frame after each. `Type.Method args` clicks a button wired to that public method on
-    /// the first active component of that type; `axis Name value` moves the virtual joystick;
-    /// `wait seconds` runs frames; `show` prints each active Text and TextMesh.
+    /// Does the engine's part: loads "menu" (or the scene named as the first argument), then reads
+    /// one command a line from standard input and runs a frame after each. `Type.Method args`
+    /// clicks a button wired to that public method on the first active component of that type;
+    /// `axis Name value` moves the virtual joystick; `wait seconds` runs frames; `show` prints each
+    /// active Text and TextMesh.
     /// </summary>
     public static class Program
     {
-        public static void Main()
+        public static void Main(string[] args)
         {
             Scenes.Register();
-            Engine.Load("menu");
+            Engine.Load(args.Length > 0 ? args[0] : "menu");
             Engine.Step();
             string line;
             while ((line = Console.ReadLine()) != null)
