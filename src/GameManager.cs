@@ -64,15 +64,15 @@ public class GameManager : MonoBehaviour {
     }
 
     public void LoadMenu() {
-        // param_level 0 sends the menu to its default screen; LoadMenulLevel writes 1 instead.
-        PlayerPrefs.SetInt("param_level", 0);
+        // "levels" 0 sends the menu to its default screen; LoadMenulLevel writes 1 instead.
+        PlayerPrefs.SetInt("levels", 0);
         SavePlayerData();
         Time.timeScale = 1;
         Application.LoadLevel("menu");
     }
 
     public void LoadMenulLevel() {
-        PlayerPrefs.SetInt("param_level", 1);
+        PlayerPrefs.SetInt("levels", 1);
         SavePlayerData();
         Time.timeScale = 1;
         Application.LoadLevel("menu");

@@ -235,9 +235,11 @@ public class MissionTests
         Assert.Equal("game", Engine.sceneName);
         g = Play.Find<GameManager>();
         Assert.Equal(4, g.playerInfo.LevelEnded);
-        g.LoadMenu();
-        Play.Run();
+        g.LoadMenulLevel();
+        Play.Run(0.1f);
         Assert.Equal("menu", Engine.sceneName);
-        Assert.Equal(0, PlayerPrefs.GetInt("param_level"));
+        MenuManager m = Play.Find<MenuManager>();
+        Assert.True(m.LevelMenu.gameObject.activeSelf);
+        Assert.False(m.MainMenu.gameObject.activeSelf);
     }
 }
