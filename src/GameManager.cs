@@ -17,6 +17,8 @@ public class GameManager : MonoBehaviour {
 
     public Sprite[] star;
 
+    // Progress and stars are kept per location, under the keys the menu reads and writes.
+    int location;
 
 
     void Start() {
@@ -101,11 +103,12 @@ public class GameManager : MonoBehaviour {
     }
 
     void LoadPlayerData() {
-        if (PlayerPrefs.HasKey("LevelCurrent")) {
-            playerInfo.LevelCurrent = PlayerPrefs.GetInt("LevelCurrent");
+        location = PlayerPrefs.GetInt("Location");
+        if (PlayerPrefs.HasKey("LevelCurrent" + location)) {
+            playerInfo.LevelCurrent = PlayerPrefs.GetInt("LevelCurrent" + location);
         }
-        if (PlayerPrefs.HasKey("LevelEnded")) {
-            playerInfo.LevelEnded = PlayerPrefs.GetInt("LevelEnded");
+        if (PlayerPrefs.HasKey("LevelEnded" + location)) {
+            playerInfo.LevelEnded = PlayerPrefs.GetInt("LevelEnded" + location);
         }
         if (PlayerPrefs.HasKey("Score")) {
             playerInfo.Score = PlayerPrefs.GetInt("Score");
@@ -113,15 +116,15 @@ public class GameManager : MonoBehaviour {
     }
 
     void SavePlayerData() {
-        PlayerPrefs.SetInt("LevelCurrent", playerInfo.LevelCurrent);
-        PlayerPrefs.SetInt("LevelEnded", playerInfo.LevelEnded);
+        PlayerPrefs.SetInt("LevelCurrent" + location, playerInfo.LevelCurrent);
+        PlayerPrefs.SetInt("LevelEnded" + location, playerInfo.LevelEnded);
         PlayerPrefs.SetInt("Score", playerInfo.Score);
         PlayerPrefs.Save();
     }
 
     int GetLevelStar() {
         int stars = 0;
-        string key = "lvl" + playerInfo.LevelCurrent;
+        string key = "lvl" + location + "_" + playerInfo.LevelCurrent;
         if (PlayerPrefs.HasKey(key)) {
             stars = PlayerPrefs.GetInt(key);
         }
@@ -134,7 +137,7 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     void SetLevelStar(int stars) {
         int star = 0;
-        string key = "lvl" + playerInfo.LevelCurrent;
+        string key = "lvl" + location + "_" + playerInfo.LevelCurrent;
         if (PlayerPrefs.HasKey(key)) {
             star = PlayerPrefs.GetInt(key);
             if (star < stars) {

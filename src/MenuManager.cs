@@ -108,9 +108,7 @@ public class MenuManager : MonoBehaviour {
     void LoadPlayerData() {
         if (!giveall) {
             for (int location = 0; location < locationButtons.Length; location++) {
-                // String concatenation makes this key "LevelCurrent01" for location 0, not
-                // "LevelCurrent1", so it differs from the key read on the next line.
-                if (PlayerPrefs.HasKey("LevelCurrent" + location+1)) {
+                if (PlayerPrefs.HasKey("LevelCurrent" + location)) {
                     playerInfo.LevelsCurrent[location] = PlayerPrefs.GetInt("LevelCurrent" + location);
                 }
 
@@ -122,7 +120,7 @@ public class MenuManager : MonoBehaviour {
             }
         } else {
             for (int location = 0; location < locationButtons.Length; location++) {
-                if (PlayerPrefs.HasKey("LevelCurrent" + location+1)) {
+                if (PlayerPrefs.HasKey("LevelCurrent" + location)) {
                     playerInfo.LevelsCurrent[location] = 20;
                 }
 
@@ -241,8 +239,8 @@ public class MenuManager : MonoBehaviour {
                 lvlButtons[i].GetComponent<Image>().sprite = unlocked;
             } else {
                 int stars = 0;
-                // Key per location and level, e.g. "lvl0_3" for level 3 of location 0; it differs
-                // from the "lvl" key GameManager writes.
+                // Key per location and level, e.g. "lvl0_3" for level 3 of location 0, as GameManager
+                // and PlayerController write it.
                 string key = "lvl" + location + "_" + (i + 1).ToString();
                 if (PlayerPrefs.HasKey(key)) {
                     stars = PlayerPrefs.GetInt(key);

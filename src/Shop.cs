@@ -42,6 +42,8 @@ public class Shop : MonoBehaviour
         PlayerPrefs.SetInt("w3", mags[2]);
         PlayerPrefs.SetInt("w4", mags[3]);
         PlayerPrefs.SetInt("w5", mags[4]);
+        PlayerPrefs.SetInt("w6", mags[5]);
+        PlayerPrefs.SetInt("w7", mags[6]);
 
         WeaponController WC = GameObject.Find("FPSController").GetComponent<WeaponController>();
         // Any weapon left with an empty magazine is refilled to full and may fire again.

@@ -104,8 +104,10 @@ public class MissionTests
 
         w[1].bulletsInMag = 0;
         w[1].canFire = false;
+        shop.mags[6] = 2;
         Game.CloseShop();
         Assert.Equal(1, PlayerPrefs.GetInt("w1"));
+        Assert.Equal(2, PlayerPrefs.GetInt("w7"));
         Assert.Equal(30, w[1].bulletsInMag);
         Assert.True(w[1].canFire);
         Assert.False(Game.SHOP.activeSelf);
@@ -212,7 +214,7 @@ public class MissionTests
     [Fact]
     public void GameManagerPlaysPausesStoresStarsAndLoads()
     {
-        Play.Load("game", () => { PlayerPrefs.SetInt("LevelCurrent", 4); PlayerPrefs.SetInt("LevelEnded", 2); });
+        Play.Load("game", () => { PlayerPrefs.SetInt("Location", 1); PlayerPrefs.SetInt("LevelCurrent1", 4); PlayerPrefs.SetInt("LevelEnded1", 2); });
         GameManager g = Play.Find<GameManager>();
         Assert.Equal(1, Time.timeScale);
         g.ChangeState("Pause");
@@ -224,7 +226,7 @@ public class MissionTests
         g.playerInfo.Star = 7;
         g.Win();
         Assert.True(g.screenWin.activeSelf);
-        Assert.Equal(3, PlayerPrefs.GetInt("lvl4"));
+        Assert.Equal(3, PlayerPrefs.GetInt("lvl1_4"));
         Assert.Same(g.star[3], g.screenWin.transform.Find("Image").GetComponent<UnityEngine.UI.Image>().sprite);
         Assert.Equal(4, g.playerInfo.LevelEnded);
         g.Lose();
@@ -241,5 +243,7 @@ public class MissionTests
         MenuManager m = Play.Find<MenuManager>();
         Assert.True(m.LevelMenu.gameObject.activeSelf);
         Assert.False(m.MainMenu.gameObject.activeSelf);
+        Assert.Same(m.star[3], m.lvlButtons[3].transform.Find("Image").GetComponent<UnityEngine.UI.Image>().sprite);
+        Assert.True(m.lvlButtons[4].transform.Find("Text").gameObject.activeSelf);
     }
 }
