@@ -59,6 +59,8 @@ public class WGranade : MonoBehaviour {
     {
         if (isBullet == true)
         {
+            // One explosion only: later contacts before the deferred Destroy are ignored.
+            isBullet = false;
             Explossion();
         }
     }

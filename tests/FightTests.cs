@@ -82,6 +82,16 @@ public class FightTests
         Play.Run(2.1f);
         Assert.False(mid.GetComponent<BotController>().isActive);
         Assert.Equal(1, Hero.mission_Kills);
+
+        // A shell that explodes on contact explodes once, though it touches two bots in one step.
+        Player left = Bot(30), right = Bot(32);
+        WGranade shell = ((GameObject)Object.Instantiate(Arms.weapons[3].bulletPrefab, new Vector3(0, 0, 31), Quaternion.identity)).GetComponent<WGranade>();
+        shell.isBullet = true;
+        shell.energy = 5;
+        shell.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        Play.Run();
+        Assert.Equal(100 - 55, left.health);
+        Assert.Equal(100 - 55, right.health);
     }
 
     [Fact]
