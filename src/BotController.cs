@@ -68,6 +68,7 @@ public class BotController : MonoBehaviour {
 					if (agent.isOnNavMesh) {
 						agent.SetDestination (player.position + p_dv);
 					} else {
+						gm.botNum -= 1;
 						Destroy (this.gameObject);
 					}
 				}
