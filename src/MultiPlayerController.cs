@@ -50,8 +50,9 @@ public class MultiPlayerController : MonoBehaviour {
         WC.SetFire(isFire);
         }
         if (isFire) {
-            // Fire state is cleared 0.3 s after each shot message, so firing continues only while
-            // messages keep arriving.
+            // Fire state is cleared 0.3 s after the latest shot message, so firing continues only
+            // while messages keep arriving.
+            StopCoroutine("CloseYourFire");
             StartCoroutine("CloseYourFire");
         }
         this.weaponID = weaponID;

@@ -222,7 +222,8 @@ public class PlayerController : MonoBehaviour
                 }
             }
         }
-        if (mission_Timer <= 10f)
+        else BlinkedBullet.SetActive(false);
+        if (missionFlag_Timer && mission_Timer <= 10f)
         {
             BlinkTimeTimer += Time.deltaTime;
             if (BlinkTimeTimer >= 0.5f)
@@ -250,13 +251,13 @@ public class PlayerController : MonoBehaviour
                     }
                 }
 
-                if (missionFlag_Kills && mission_Kills >= missionFlag_KillsNeed)
+                if (isActive && missionFlag_Kills && mission_Kills >= missionFlag_KillsNeed)
                 {
                     StopAll();
                     Win();
                 }
 
-                if (missionFlag_Timer && mission_Timer <= 0)
+                if (isActive && missionFlag_Timer && mission_Timer <= 0)
                 {
                     mission_Timer = 0;
 
@@ -278,13 +279,13 @@ public class PlayerController : MonoBehaviour
                     }
                 }
 
-                if (missionFlag_ObjectDestruction && ObjectDestruction >= missionFlag_ObjectDestructionNeed)
+                if (isActive && missionFlag_ObjectDestruction && ObjectDestruction >= missionFlag_ObjectDestructionNeed)
                 {
                     StopAll();
                     Win();
                 }
 
-                if (Capture)
+                if (isActive && Capture)
                 {
                     if (Capture_attack)
                     {

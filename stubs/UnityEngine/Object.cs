@@ -130,6 +130,7 @@ namespace UnityEngine
     public class Coroutine
     {
         internal IEnumerator routine;
+        internal string method;
         internal float resumeAt;
         internal int frame;
     }
@@ -144,8 +145,13 @@ namespace UnityEngine
         {
             MethodInfo m = Engine.Method(GetType(), methodName);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
+            Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, null));
+            if (c != null) c.method = methodName;
+            return c;
         }
+
+        /// <summary>Stops every coroutine of this behaviour started under that method name.</summary>
+        public void StopCoroutine(string methodName) { coroutines.RemoveAll(c => c.method == methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
