@@ -82,37 +82,23 @@ public class PlayerController : MonoBehaviour
         wc = GetComponent<WeaponController>();
 
         money = PlayerPrefs.HasKey("Score") ? PlayerPrefs.GetInt("Score") : 0;
-        int b = PlayerPrefs.GetInt("Capture", 0);
-        if (b == 0) Capture = false;
-        else Capture = true;
-
-        int c = PlayerPrefs.GetInt("CaptureA", 0);
-        if (c == 0) Capture_attack = false;
-        else Capture_attack = true;
-
-        int d = PlayerPrefs.GetInt("CaptureD", 0);
-        if (d == 0) Capture_defence = false;
-        else Capture_defence = true;
+        Capture = PlayerPrefs.GetInt("Capture", 0) != 0;
+        Capture_attack = PlayerPrefs.GetInt("CaptureA", 0) != 0;
+        Capture_defence = PlayerPrefs.GetInt("CaptureD", 0) != 0;
 
         StartCoroutine("UpdateWGUIALL");
 
         hpPercentAmount = player.maxHealth / 100;
         UpdateScore();
 
-        int a;
-        for (a = 0; a < wc.weapons.Length; a++)
-        {
-            Weapon w = wc.weapons[a];
-        };
-
-        if (a == wc.weapons.Length) wc.ChangeWeaponTo(0);
+        wc.ChangeWeaponTo(0);
     }
 
     void Start()
     {
         if (PlayerPrefs.GetInt("isDeathMatch") == 1) isMP = true;
 
-        PIOC = FindObjectOfType(typeof(PlayerIOController)) as PlayerIOController;
+        PIOC = FindObjectOfType<PlayerIOController>();
 
         StartCoroutine("AdsTimer");
     }
@@ -165,7 +151,7 @@ public class PlayerController : MonoBehaviour
 
     public void UpdateHealth()
     {
-        hpBar.fillAmount = ((float)player.health / (float)player.maxHealth);
+        hpBar.fillAmount = (float)player.health / player.maxHealth;
     }
 
     IEnumerator UpdateWGUIALL()
@@ -420,18 +406,18 @@ public class PlayerController : MonoBehaviour
         GameObject.Find("GameController").GetComponent<GameController>().ScreenWin.SetActive(true);
         GameObject.Find("GameController").GetComponent<GameController>().HideJOY();
         Time.timeScale = 0;
-        int a = PlayerPrefs.GetInt("Location");
-        int b = PlayerPrefs.GetInt("LevelEnded" + a);
-        int c = PlayerPrefs.GetInt("LevelCurrent" + a);
+        int location = PlayerPrefs.GetInt("Location");
+        int levelEnded = PlayerPrefs.GetInt("LevelEnded" + location);
+        int levelCurrent = PlayerPrefs.GetInt("LevelCurrent" + location);
 
-        if (c > b)
+        if (levelCurrent > levelEnded)
         {
-            PlayerPrefs.SetInt("LevelEnded" + a, b + 1);
+            PlayerPrefs.SetInt("LevelEnded" + location, levelEnded + 1);
         }
 
         PlayerPrefs.SetInt("Score", money);
 
-        float f = (float)player.health / (float)player.maxHealth;
+        float f = (float)player.health / player.maxHealth;
         int rank = 1;
 
         if (f > 0.7f)
@@ -443,7 +429,7 @@ public class PlayerController : MonoBehaviour
             rank = 2;
         }
 
-        string rankname = "lvl" + a + "_" + c.ToString();
+        string rankname = "lvl" + location + "_" + levelCurrent.ToString();
 
         PlayerPrefs.SetInt(rankname, rank);
 
@@ -472,10 +458,6 @@ public class PlayerController : MonoBehaviour
         }
         isActive = false;
         Debug.LogWarning("YOU LOSE!");
-
-        int a = PlayerPrefs.GetInt("Location");
-        int b = PlayerPrefs.GetInt("LevelEnded" + a);
-        int c = PlayerPrefs.GetInt("LevelCurrent" + a);
 
         PlayerPrefs.SetInt("Score", money);
 

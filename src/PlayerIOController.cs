@@ -44,8 +44,8 @@ public class PlayerIOController : MonoBehaviour
     void Start()
     {
         player = GameObject.FindGameObjectWithTag("Player").transform;
-        WC = FindObjectOfType((typeof(WeaponController))) as WeaponController;
-        PC = FindObjectOfType((typeof(PlayerController))) as PlayerController;
+        WC = FindObjectOfType<WeaponController>();
+        PC = FindObjectOfType<PlayerController>();
 
         PlayerID = PlayerPrefs.GetString("PlayerNick") + Random.Range(0,1000).ToString();
 
