@@ -295,12 +295,12 @@ public class GameController : MonoBehaviour {
     /// </summary>
     public void SetPause(bool on) {
 
-        GameObject[] Menus = GameObject.FindGameObjectsWithTag("Player");
+        GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
 
-        foreach (GameObject Menu in Menus) {
+        foreach (GameObject playerObject in players) {
 
-            if (Menu.GetComponent<Player>().health > 0)
-                Menu.GetComponent<Player>().SetActive(on);
+            if (playerObject.GetComponent<Player>().health > 0)
+                playerObject.GetComponent<Player>().SetActive(on);
         }
         if (on) {
             Time.timeScale = 1;
