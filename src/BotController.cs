@@ -82,8 +82,6 @@ public class BotController : MonoBehaviour {
 					// Keep only yaw so the bot stays upright.
 					transform.rotation = Quaternion.Euler (new Vector3 (0, y, 0));
 					RaycastHit hit = new RaycastHit ();
-					int playerlayer = (1 << 8);
-					int envi = (1 << 10);
 					
 					Vector3 heading = player.position - transform.position;
 					heading.Normalize ();
