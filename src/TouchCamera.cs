@@ -67,8 +67,8 @@ public class TouchCamera : MonoBehaviour {
                 // world point under the fingers fixed.
                 transform.position += transform.TransformDirection((Vector3)((oldTouchPositions[0] + oldTouchPositions[1] - screen) * GetComponent<Camera>().orthographicSize / screen.y));
                 // The normalised cross product is the sine of the turn; the clamp keeps Asin
-                // within range, and 0.0174532925 converts radians to degrees.
-                transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * newTouchVector.x - oldTouchVector.x * newTouchVector.y) / oldTouchDistance / newTouchDistance, -1f, 1f)) / 0.0174532925f));
+                // within range, and dividing by Deg2Rad converts radians to degrees.
+                transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * newTouchVector.x - oldTouchVector.x * newTouchVector.y) / oldTouchDistance / newTouchDistance, -1f, 1f)) / Mathf.Deg2Rad));
 				// Fingers spreading to twice the distance halve the size, a 2x zoom in.
 				GetComponent<Camera>().orthographicSize *= oldTouchDistance / newTouchDistance;
 				transform.position -= transform.TransformDirection((Vector3)((newTouchPositions[0] + newTouchPositions[1] - screen) * GetComponent<Camera>().orthographicSize / screen.y));
