@@ -106,7 +106,7 @@ public class BotController : MonoBehaviour {
 					
 					if (Random.Range (0, 5) == 1) {
 						weapons.Fire ();
-						weapons.ArtTo (player.position + new Vector3 (Random.Range (-0.5f, 0.5f), Random.Range (-0.5f, 0.5f), Random.Range (-0.5f, 0.5f)));
+						weapons.AimAt (player.position + new Vector3 (Random.Range (-0.5f, 0.5f), Random.Range (-0.5f, 0.5f), Random.Range (-0.5f, 0.5f)));
 						weapons.ChangeWeaponTo (a);
 						if (weapons.currentWeaponId == 0) {
 							animator.Play ("Fire_Belt");

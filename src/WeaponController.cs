@@ -67,7 +67,7 @@ public class WeaponController : MonoBehaviour {
         weapons[currentWeaponId].Fire();
     }
 
-    public void ArtTo(Vector3 _v)
+    public void AimAt(Vector3 _v)
     {
         arm.LookAt(_v);
         float _x, _y, _z;
