@@ -44,7 +44,7 @@ public class MultiPlayerController : MonoBehaviour {
     /// Resets the blend so motion starts from where the avatar is drawn now, avoiding a jump when
     /// updates arrive early.
     /// </summary>
-    public void SetDate(Vector3 pos, Vector3 rot,int weaponID, bool isFire)
+    public void SetData(Vector3 pos, Vector3 rot,int weaponID, bool isFire)
     {
         if (WC != null) { 
         WC.SetFire(isFire);

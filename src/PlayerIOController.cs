@@ -122,7 +122,7 @@ public class PlayerIOController : MonoBehaviour
                     {
                         if (mpController.ContainsKey(k.GetString(0)))
                         {
-                            mpController[k.GetString(0)].SetDate(new Vector3(k.GetFloat(1), k.GetFloat(2), k.GetFloat(3)), new Vector3(0, k.GetFloat(4), 0), k.GetInt(5), k.GetBoolean(6));
+                            mpController[k.GetString(0)].SetData(new Vector3(k.GetFloat(1), k.GetFloat(2), k.GetFloat(3)), new Vector3(0, k.GetFloat(4), 0), k.GetInt(5), k.GetBoolean(6));
                         }
                         else
                         {
@@ -130,7 +130,7 @@ public class PlayerIOController : MonoBehaviour
                             mpController.Add(k.GetString(0), obj.GetComponent<MultiPlayerController>());
 
                             mpController[k.GetString(0)].PlayerID = k.GetString(0);
-                            mpController[k.GetString(0)].SetDate(new Vector3(k.GetFloat(1), k.GetFloat(2), k.GetFloat(3)), new Vector3(0, k.GetFloat(4), 0), k.GetInt(5), k.GetBoolean(6));
+                            mpController[k.GetString(0)].SetData(new Vector3(k.GetFloat(1), k.GetFloat(2), k.GetFloat(3)), new Vector3(0, k.GetFloat(4), 0), k.GetInt(5), k.GetBoolean(6));
                         }
                     }
                     break;
