@@ -31,7 +31,7 @@ public class BotController : MonoBehaviour {
     private static LayerMask envi = (1 << 10);
     public static LayerMask bullet = playerlayer;
 
-	int a;
+	int weaponIndex;
 
     GameController gm;
     void Start()
@@ -51,7 +51,7 @@ public class BotController : MonoBehaviour {
 		p_dv = Vector3.zero;
 		
 		// Weapon index 0 to 3; weaponsMesh needs at least four entries.
-		a = Random.Range(0, 4);
+		weaponIndex = Random.Range(0, 4);
 	}
 	
 	void Update () {	
@@ -60,7 +60,7 @@ public class BotController : MonoBehaviour {
 			if (state == 0) {
 				// The integer overload gives 5 or 6 and is re-rolled every frame.
 				agent.speed = Random.Range (5, 7);
-				weaponsMesh [a].SetActive (true);
+				weaponsMesh [weaponIndex].SetActive (true);
 				animator.Play ("Run");
 				if (!agent.isActiveAndEnabled)
 					agent.Resume ();	
@@ -107,7 +107,7 @@ public class BotController : MonoBehaviour {
 					if (Random.Range (0, 5) == 1) {
 						weapons.Fire ();
 						weapons.AimAt (player.position + new Vector3 (Random.Range (-0.5f, 0.5f), Random.Range (-0.5f, 0.5f), Random.Range (-0.5f, 0.5f)));
-						weapons.ChangeWeaponTo (a);
+						weapons.ChangeWeaponTo (weaponIndex);
 						if (weapons.currentWeaponId == 0) {
 							animator.Play ("Fire_Belt");
 						}
